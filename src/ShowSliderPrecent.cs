@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ShowSliderPrecent : MonoBehaviour
+{
+	public ShowSliderPrecent ()
+	{
+	}
+}
