@@ -1,0 +1,22 @@
+// Stands in for the Unity engine (UnityEngine): Random, the engine's random number source.
+namespace UnityEngine
+{
+    public sealed class Random
+    {
+        static System.Random rng = new System.Random();
+
+        /// <summary>Reseeds the generator (Unity 4's Random.seed).</summary>
+        public static int seed { set { rng = new System.Random(value); } }
+
+        public static float value { get { return (float)rng.NextDouble(); } }
+
+        /// <summary>An int in [min, max); min when max &lt;= min.</summary>
+        public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+
+        /// <summary>A float in [min, max], both ends included.</summary>
+        public static float Range(float min, float max)
+        {
+            return min + (max - min) * (float)(rng.Next(0, (1 << 24) + 1) / (double)(1 << 24));
+        }
+    }
+}
