@@ -230,6 +230,7 @@ public class DeadUI : BaseUI
         {
             NGUITools.SetActive(restartBtn, false);
             NGUITools.SetActive(tapToRestartLabel, true);
+            Messenger.AddListener("Messenger_ClickUIMask", ClickRestartBtn);
         }
         isWaitingContinueBtn = false;
     }

@@ -1,0 +1,10 @@
+namespace Doodle
+{
+    public static class DoodleUtils
+    {
+        public static bool isNull(string s)
+        {
+            return string.IsNullOrEmpty(s);
+        }
+    }
+}
