@@ -121,6 +121,8 @@ static class Program
 		foreach (BaseUI screen in Scene.Screens)
 			if (screen.IsOpen)
 				Console.WriteLine("screen " + screen.name);
+		if (MSingleton<TipMask>.Instance.GetIsOpen)
+			Console.WriteLine("screen TipMask");
 		foreach (GameObject root in Scene.Roots)
 			foreach (UILabel label in root.GetComponentsInChildren<UILabel>())
 				if (label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text))

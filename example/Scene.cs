@@ -88,7 +88,6 @@ static class Scene
 		ToastLabel toast = Add<ToastLabel>(ui);
 		toast.taArr = new TweenAlpha[0];
 		toast.tsArr = new TweenScale[0];
-		toast.uiLabelArr = new UILabel[0];
 		AdMaskTransit adMask = Add<AdMaskTransit>(ui);
 		adMask.whiteMask = Mask(adMask.transform, "WhiteMask");
 		adMask.whiteMaskTween = adMask.whiteMask.gameObject.AddComponent<TweenAlpha>();
@@ -99,6 +98,10 @@ static class Scene
 
 		foreach (GameObject root in Roots)
 			Host.FillPlaceholders(root);
+		ComboTipCon combo = uiManager.gameUI.GetComponent<GameUI>().comboTipCon;
+		combo.bgSprite = new UISprite[0];
+		combo.bgSpriteWidth = new int[0];
+		toast.uiLabelArr = new UILabel[] { toast.mUIWidget.gameObject.AddComponent<UILabel>() };
 		foreach (GameObject root in Roots)
 			root.SetActive(true);
 	}
