@@ -1,5 +1,6 @@
 // The host's part: builds the scene, then runs frames and reads commands from standard input
-// (wait S, click OBJECT [METHOD], key KEY, drag DX, fall DY, hit TAG, show, quit) until the game quits.
+// (wait S, click OBJECT [METHOD], key KEY, drag DX, fall DY, hit TAG, show [OBJECT], quit) until the game quits;
+// OBJECT is a name or path, NAME#N the N-th object so named.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -28,7 +29,7 @@ static class Program
 				case "drag": Drag(Number(arg)); break;
 				case "fall": Fall(Number(arg)); break;
 				case "hit": Hit(arg); break;
-				case "show": Show(); break;
+				case "show": if (arg == null) Show(); else Parts(Scene.Find(arg).transform); break;
 				case "quit": return;
 				default: Console.WriteLine("unknown command: " + words[0]); break;
 			}
@@ -115,17 +116,37 @@ static class Program
 		Run(Frame);
 	}
 
-	// Each open screen, then each active label's path and text.
+	// The object's active parts other than labels, with the sprite a part shows.
+	static void Parts(Transform parent)
+	{
+		foreach (Transform part in parent)
+			if (part.gameObject.activeSelf && part.GetComponent<UILabel>() == null)
+			{
+				UISprite sprite = part.GetComponent<UISprite>();
+				bool named = sprite != null && !string.IsNullOrEmpty(sprite.spriteName);
+				Console.WriteLine("part " + Scene.PathOf(part) + (named ? " sprite=" + sprite.spriteName : ""));
+			}
+	}
+
+	// Each open screen, then each active label's path and text; "show OBJECT" lists that object's parts.
 	static void Show()
 	{
 		foreach (BaseUI screen in Scene.Screens)
 			if (screen.IsOpen)
+			{
 				Console.WriteLine("screen " + screen.name);
+				Parts(screen.transform);
+			}
 		if (MSingleton<TipMask>.Instance.GetIsOpen)
 			Console.WriteLine("screen TipMask");
 		foreach (GameObject root in Scene.Roots)
 			foreach (UILabel label in root.GetComponentsInChildren<UILabel>())
 				if (label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text))
 					Console.WriteLine("label " + Scene.PathOf(label.transform) + " = " + label.text);
+		foreach (GameObject root in Scene.Roots)
+			foreach (UISlider slider in root.GetComponentsInChildren<UISlider>())
+				if (slider.gameObject.activeInHierarchy)
+					Console.WriteLine("slider " + Scene.PathOf(slider.transform) + " = " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+		Console.WriteLine("tower y = " + Mathf.Round(MSingleton<PlatformManager>.Instance.transform.eulerAngles.y));
 	}
 }

@@ -74,7 +74,10 @@ static class Scene
 		uiManager.gameUI = AddScreen<GameUI>(ui, UIForm.GameUI, UIType.FullScreen).gameObject;
 		uiManager.failUI = AddScreen<DeadUI>(ui, UIForm.DeadUI, UIType.FullScreen).gameObject;
 		uiManager.successUI = AddScreen<BaseUI>(ui, UIForm.SuccessUI, UIType.FullScreen, "SuccessUI").gameObject;
-		uiManager.ballUI = AddScreen<BallUI>(ui, UIForm.BallUI, UIType.Window).gameObject;
+		BallUI ballUI = AddScreen<BallUI>(ui, UIForm.BallUI, UIType.Window);
+		ballUI.uiScrollView = Child("ScrollView", ballUI.transform).gameObject.AddComponent<UIScrollView>();
+		ballUI.uiGrid = Child("Grid", ballUI.uiScrollView.transform).gameObject.AddComponent<UIGrid>();
+		uiManager.ballUI = ballUI.gameObject;
 		uiManager.ballStateUI = AddScreen<BallStateUI>(ui, UIForm.BallStateUI, UIType.Queue).gameObject;
 		uiManager.rateUI = AddScreen<BaseUI>(ui, UIForm.RateUI, UIType.Queue, "RateUI").gameObject;
 		uiManager.closeUI = AddScreen<QuitUI>(ui, UIForm.QuitUI, UIType.Queue).gameObject;
@@ -149,6 +152,7 @@ static class Scene
 		T screen = Child(name ?? typeof(T).Name, parent).gameObject.AddComponent<T>();
 		screen.state = new UIState { uiForm = form, uiType = type };
 		screen.bgMask = Mask(screen.transform, "BgMask").gameObject;
+		screen.bgMask.AddComponent<OnClick_UIMask>();
 		screen.gameObject.SetActive(false);
 		Screens.Add(screen);
 		return screen;
@@ -156,9 +160,15 @@ static class Scene
 
 	public static GameObject Find(string name)
 	{
+		int skip = 0, hash = name.IndexOf('#');	// NAME#N: the N-th object so named
+		if (hash > 0)
+		{
+			skip = int.Parse(name.Substring(hash + 1)) - 1;
+			name = name.Substring(0, hash);
+		}
 		foreach (GameObject root in Roots)
 			foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
-				if (t.name == name || PathOf(t) == name)
+				if ((t.name == name || PathOf(t) == name || PathOf(t).EndsWith("/" + name)) && skip-- == 0)
 					return t.gameObject;
 		return null;
 	}

@@ -26,6 +26,7 @@ public class BallUI : BaseUI
 	public override void Hide ()
 	{
 		base.Hide ();
+		Messenger.RemoveListener<int> ("Messenger_ChangeSelectBall", new Callback<int> (SelectBall));
 		Messenger.RemoveListener<int, BallData> ("Messenger_BallSkinDataChange", new Callback<int, BallData> (ValueChange));
 		DespawnItems ();
 		ballSkinItemsDic.Clear ();

@@ -219,6 +219,8 @@ public class DeadUI : BaseUI
         {
             isAddAdsListener = false;
         }
+        isShowContinueBtn = false;
+        NGUITools.SetActive(ContinueBtn, false);
         Messenger.RemoveListener("Messenger_AdsSkip", HideContinueBtn);
     }
 

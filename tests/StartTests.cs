@@ -13,4 +13,24 @@ public class StartTests
 		Assert.Contains("GameUI/nextLevelLabel = 2", shown);
 		Assert.Contains("scoreCon/bestLabel = Best:0", shown);
 	}
+
+	[Fact]
+	public void DragTurnsTheTowerAndTheFirstTurnHidesTheStartUI()
+	{
+		string shown = Play.Run("drag 80", "show");
+		Assert.Contains("tower y = 40", shown);
+		Assert.DoesNotContain("GameUI/bestScoreTittle", shown);
+		Assert.DoesNotContain("GameUI/slideGuide", shown);
+		Assert.DoesNotContain("GameUI/ballBtn", shown);
+		Assert.Contains("scoreCon/scoreLabel = 0", shown);
+	}
+
+	[Fact]
+	public void NoTurningWhileTheQuitDialogPausesOrAGameUIButtonIsHeld()
+	{
+		string shown = Play.Run("key Escape", "drag 80", "click QuitUI ClickCloseBtn", "wait 1",
+			"click GameUI ClickGameUIBtn", "drag 80", "show");
+		Assert.Contains("tower y = 0", shown);
+		Assert.Contains("GameUI/bestScoreTittle", shown);
+	}
 }

@@ -9,7 +9,12 @@ namespace Doodle
     {
         public const string UIPrefabPath = "UI/";
 
-        // window id -> prefab name under UIPrefabPath; filled when windows are added.
-        public static Dictionary<int, string> windowPrefabPath = new Dictionary<int, string>();
+        // window id -> prefab name under UIPrefabPath (the windows of example-doodle; its top bar, 3, is shown by path only).
+        public static Dictionary<int, string> windowPrefabPath = new Dictionary<int, string>
+        {
+            { 1, "DoodleHome" },
+            { 2, "DoodleShop" },
+            { 4, "DoodleConfirm" },
+        };
     }
 }
