@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public string name { get; internal set; }
         public int layer { get; set; }
-        /// <summary>Clip length in seconds (there is no clip data: one second).</summary>
-        public float length { get; internal set; } = 1f;
     }
 
     public sealed class Animation : Behaviour
@@ -45,17 +43,6 @@ namespace UnityEngine
 
         /// <summary>No blending here: the clip starts at once.</summary>
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-
-        public void Stop()
-        {
-            foreach (AnimationState s in states) s.playing = false;
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = this[name];
-            return enabled && s.playing && Time.time - s.startTime < s.length;
-        }
     }
 
     public class Animator : Behaviour { }

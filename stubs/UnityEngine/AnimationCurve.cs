@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public float time, value, inTangent, outTangent;
 
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
@@ -32,8 +31,6 @@ namespace UnityEngine
                 Array.Sort(k, (a, b) => a.time.CompareTo(b.time));
             }
         }
-
-        public int length { get { return k.Length; } }
 
         /// <summary>Value at time t: Hermite between the surrounding keys, clamped to the end keys; 0 with no keys.</summary>
         public float Evaluate(float t)

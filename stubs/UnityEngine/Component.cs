@@ -19,9 +19,7 @@ namespace UnityEngine
         public Animation animation { get { return GetComponent<Animation>(); } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
     }
@@ -43,7 +41,6 @@ namespace UnityEngine
         /// <summary>Calls the named method after time seconds of scaled time.</summary>
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { Host.CancelInvokes(this, methodName); }
-        public void CancelInvoke() { Host.CancelInvokes(this, null); }
 
         public void StartCoroutine(IEnumerator routine) { Host.StartRoutine(this, routine, null); }
         public void StartCoroutine(string methodName) { StartByName(methodName, false, null); }

@@ -13,8 +13,6 @@ namespace UnityEngine
             "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null
         };
 
-        public int value { get { return mask; } set { mask = value; } }
-
         public static implicit operator int(LayerMask mask) { return mask.mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { mask = intVal }; }
 
@@ -28,6 +26,5 @@ namespace UnityEngine
             return names.Count - 1;
         }
 
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] ?? "" : ""; }
     }
 }

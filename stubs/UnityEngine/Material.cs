@@ -13,7 +13,6 @@ namespace UnityEngine
         public int renderQueue { get; set; } = 2000;
 
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
         {
             name = source.name;
@@ -22,9 +21,6 @@ namespace UnityEngine
             renderQueue = source.renderQueue;
             colors = new Dictionary<string, Color>(source.colors);
         }
-
-        /// <summary>The "_Color" property.</summary>
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         public void SetColor(string propertyName, Color color) { colors[propertyName] = color; }
 
@@ -35,7 +31,6 @@ namespace UnityEngine
             return colors.TryGetValue(propertyName, out c) ? c : Color.clear;
         }
 
-        public bool HasProperty(string propertyName) { return colors.ContainsKey(propertyName); }
     }
 
     public sealed class Shader : Object
@@ -46,8 +41,5 @@ namespace UnityEngine
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
 
-    public class Texture : Object
-    {
-        public Texture() { }
-    }
+    public class Texture : Object { }
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
     public sealed class Mesh : Object
     {
         Vector3[] verts = new Vector3[0], norms = new Vector3[0];
-        Vector2[] uvs = new Vector2[0], uvs1 = new Vector2[0], uvs2 = new Vector2[0];
+        Vector2[] uvs = new Vector2[0], uvs1 = new Vector2[0];
         Vector4[] tans = new Vector4[0];
         Color[] cols = new Color[0];
         List<int[]> subs = new List<int[]> { new int[0] };
@@ -32,7 +32,6 @@ namespace UnityEngine
         public Vector3[] normals { get { return (Vector3[])norms.Clone(); } set { norms = (Vector3[])value.Clone(); } }
         public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
         public Vector2[] uv1 { get { return (Vector2[])uvs1.Clone(); } set { uvs1 = (Vector2[])value.Clone(); } }
-        public Vector2[] uv2 { get { return (Vector2[])uvs2.Clone(); } set { uvs2 = (Vector2[])value.Clone(); } }
         public Vector4[] tangents { get { return (Vector4[])tans.Clone(); } set { tans = (Vector4[])value.Clone(); } }
         public Color[] colors { get { return (Color[])cols.Clone(); } set { cols = (Color[])value.Clone(); } }
         public Bounds bounds { get { return box; } set { box = value; } }
@@ -74,32 +73,10 @@ namespace UnityEngine
             return (int[])t.Clone();
         }
 
-        public void Clear()
-        {
-            verts = new Vector3[0]; norms = new Vector3[0]; uvs = new Vector2[0]; uvs1 = new Vector2[0];
-            uvs2 = new Vector2[0]; tans = new Vector4[0]; cols = new Color[0];
-            subs = new List<int[]> { new int[0] };
-            box = new Bounds();
-        }
-
         public void RecalculateBounds()
         {
             box = new Bounds(verts.Length > 0 ? verts[0] : Vector3.zero, Vector3.zero);
             foreach (Vector3 v in verts) box.Encapsulate(v);
-        }
-
-        /// <summary>Each vertex normal is the normalised sum of the face normals of its triangles (area weighted).</summary>
-        public void RecalculateNormals()
-        {
-            Vector3[] n = new Vector3[verts.Length];
-            foreach (int[] s in subs)
-                for (int i = 0; i + 2 < s.Length; i += 3)
-                {
-                    Vector3 f = Vector3.Cross(verts[s[i + 1]] - verts[s[i]], verts[s[i + 2]] - verts[s[i]]);
-                    n[s[i]] += f; n[s[i + 1]] += f; n[s[i + 2]] += f;
-                }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            norms = n;
         }
     }
 }

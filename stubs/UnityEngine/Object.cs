@@ -29,7 +29,6 @@ namespace UnityEngine
         /// <summary>Destroyed at the end of the current frame.</summary>
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if ((object)obj != null) Host.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if ((object)obj != null) Host.DestroyNow(obj); }
 
         public static Object FindObjectOfType(Type type)
         {

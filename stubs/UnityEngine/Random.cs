@@ -5,11 +5,6 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random();
 
-        /// <summary>Reseeds the generator (Unity 4's Random.seed).</summary>
-        public static int seed { set { rng = new System.Random(value); } }
-
-        public static float value { get { return (float)rng.NextDouble(); } }
-
         /// <summary>An int in [min, max); min when max &lt;= min.</summary>
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 

@@ -5,8 +5,6 @@ namespace UnityEngine
     {
         Material[] mats = new Material[1];
 
-        public bool enabled { get; set; } = true;
-
         public Material sharedMaterial
         {
             get { return mats.Length > 0 ? mats[0] : null; }
@@ -25,17 +23,6 @@ namespace UnityEngine
                 return m;
             }
             set { sharedMaterial = value; }
-        }
-
-        /// <summary>Own copies of all the materials.</summary>
-        public Material[] materials
-        {
-            get
-            {
-                for (int i = 0; i < mats.Length; i++) mats[i] = Own(mats[i]);
-                return (Material[])mats.Clone();
-            }
-            set { sharedMaterials = value; }
         }
 
         Material Own(Material m)

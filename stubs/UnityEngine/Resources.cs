@@ -12,7 +12,6 @@ namespace UnityEngine
         readonly string file;
         internal TextAsset(string name, string file) { this.name = name; this.file = file; }
         public string text { get { return File.ReadAllText(file); } }
-        public byte[] bytes { get { return File.ReadAllBytes(file); } }
     }
 
     public sealed class Resources

@@ -43,8 +43,6 @@ namespace UnityEngine
     /// <summary>Keys and the pointer as set by Host.SetKey/SetPointer; Down/Up hold for the frame after the change.</summary>
     public sealed class Input
     {
-        public static bool GetKey(KeyCode key) { return Host.held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return Host.pressed.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return Host.released.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && Host.held.Contains(Host.Pointer); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && Host.pressed.Contains(Host.Pointer); }
@@ -105,18 +103,13 @@ namespace UnityEngine
         static T Get<T>(string key, T defaultValue) { object v; return Values.TryGetValue(key, out v) && v is T t ? t : defaultValue; }
         static void Set(string key, object value) { Values[key] = value; Save(); }
 
-        public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
 
         public static void Save()
         {
