@@ -32,11 +32,7 @@ public class TweenAlpha : UITweener
 		TweenAlpha comp = UITweener.Begin<TweenAlpha>(go, duration, delay);
 		comp.from = comp.value;
 		comp.to = alpha;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f);
-			comp.enabled = false;
-		}
+		comp.ApplyIfInstant();
 		return comp;
 	}
 }
@@ -53,11 +49,7 @@ public class TweenScale : UITweener
 		TweenScale comp = UITweener.Begin<TweenScale>(go, duration, 0f);
 		comp.from = comp.transform.localScale;
 		comp.to = scale;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f);
-			comp.enabled = false;
-		}
+		comp.ApplyIfInstant();
 		return comp;
 	}
 }
@@ -74,11 +66,7 @@ public class TweenPosition : UITweener
 		TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration, 0f);
 		comp.from = comp.transform.localPosition;
 		comp.to = pos;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f);
-			comp.enabled = false;
-		}
+		comp.ApplyIfInstant();
 		return comp;
 	}
 }
@@ -102,11 +90,7 @@ public class TweenRotation : UITweener
 		TweenRotation comp = UITweener.Begin<TweenRotation>(go, duration, 0f);
 		comp.from = comp.transform.localRotation.eulerAngles;
 		comp.to = rot.eulerAngles;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f);
-			comp.enabled = false;
-		}
+		comp.ApplyIfInstant();
 		return comp;
 	}
 }

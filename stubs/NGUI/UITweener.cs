@@ -9,7 +9,7 @@ public abstract class UITweener : MonoBehaviour
 
 	public Method method = Method.Linear;
 	public Style style = Style.Once;
-	public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
+	public AnimationCurve animationCurve = DefaultCurve();
 	/// <summary>NGUI's default: tweens run on real time, so they play while Time.timeScale is 0.</summary>
 	public bool ignoreTimeScale = true;
 	public float delay = 0f;
@@ -129,6 +129,16 @@ public abstract class UITweener : MonoBehaviour
 		Sample(mFactor);
 	}
 
+	static AnimationCurve DefaultCurve() { return new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f)); }
+
+	/// <summary>A zero duration applies the end value at once and stops, as NGUI's Begin does.</summary>
+	protected void ApplyIfInstant()
+	{
+		if (duration > 0f) return;
+		Sample(1f);
+		enabled = false;
+	}
+
 	/// <summary>Gets or adds a T on go and starts it afresh: Once, default curve, the given duration and delay.</summary>
 	public static T Begin<T>(GameObject go, float duration, float delay) where T : UITweener
 	{
@@ -141,7 +151,7 @@ public abstract class UITweener : MonoBehaviour
 		comp.delay = delay;
 		comp.mAmountPerDelta = duration > 0f ? Mathf.Abs(1f / duration) : 1000f;
 		comp.style = Style.Once;
-		comp.animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
+		comp.animationCurve = DefaultCurve();
 		comp.enabled = true;
 		return comp;
 	}
