@@ -3,7 +3,6 @@
 // Doodle's statics (Singleton._instance, UIWindowBase._dicTempWindow) holding destroyed objects; they
 // compare equal to null, as in Unity, so a new manager takes over and cached temp windows are reloaded.
 using System;
-using System.Diagnostics;
 using Doodle;
 using UnityEngine;
 using Xunit;
@@ -13,7 +12,7 @@ public class DoodleTests
 {
 	static DemoUIManager Scene()
 	{
-		Host.Reset();
+		Play.Reset(Play.NewPrefs());
 		return DoodleTour.BuildScene();
 	}
 
@@ -30,13 +29,7 @@ public class DoodleTests
 	[Fact]
 	public void TourShowsNavigationDialogFixedWindowAndMissingId()
 	{
-		ProcessStartInfo start = new ProcessStartInfo("dotnet", "DoodleExample.dll") { RedirectStandardOutput = true, WorkingDirectory = AppContext.BaseDirectory };
-		string output;
-		using (Process process = Process.Start(start))
-		{
-			output = process.StandardOutput.ReadToEnd();
-			process.WaitForExit();
-		}
+		string output = Play.Program("DoodleExample.dll", Play.NewPrefs());
 		Assert.Contains("open TopBarWindow in UIFixedWidowRoot depth=100\nopen ShopWindow in UINormalWindowRoot depth=3 bg=UIWidget depth=-5 alpha=0.6 collider back=1", output);
 		Assert.Contains("open ConfirmDialog in UIPopUpWindowRoot depth=150 bg=UISprite depth=-5 alpha=0.6 collider", output);
 		Assert.Contains("== key Escape\n> hide Confirm\n", output);

@@ -11,14 +11,6 @@ using Xunit;
 [Collection("Engine")]
 public class PartsTests
 {
-	static void Reset()
-	{
-		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Play.NewPrefs());
-		Host.Reset();
-		((IDictionary)typeof(Messenger).GetField("eventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-		PoolManager.Pools.Clear();
-	}
-
 	static void Run(float seconds)
 	{
 		for (float t = 0; t < seconds - 0.0001f; t += 1f / 30)
@@ -69,7 +61,7 @@ public class PartsTests
 	[Fact]
 	public void LanguageSelectionListsTheLanguagesAndKeepsThePick()
 	{
-		Reset();
+		Play.Reset(Play.NewPrefs());
 		GameObject go = new GameObject("Language");
 		UIPopupList list = go.AddComponent<UIPopupList>();
 		go.AddComponent<LanguageSelection>();
@@ -88,7 +80,7 @@ public class PartsTests
 	[Fact]
 	public void ButtonActivateSetsItsTargetOnClick()
 	{
-		Reset();
+		Play.Reset(Play.NewPrefs());
 		UIButtonActivate button = Add<UIButtonActivate>("Button");
 		button.target = new GameObject("Target");
 		button.target.SetActive(false);
@@ -105,7 +97,7 @@ public class PartsTests
 	[InlineData(false, 720, 1280, 450, 450, 100)] // already that wide: left alone
 	public void WidgetControlSizesToTheScreenAspect(bool landscape, int sw, int sh, int startWidth, int width, int height)
 	{
-		Reset();
+		Play.Reset(Play.NewPrefs());
 		Host.SetScreenSize(sw, sh);
 		GameObject go = new GameObject("Widget");
 		go.SetActive(false);
@@ -129,7 +121,7 @@ public class PartsTests
 	[Fact]
 	public void MeshCutBreaksThePartUnderTheRayOnAGoodPhone()
 	{
-		Reset();
+		Play.Reset(Play.NewPrefs());
 		GameController.GetPhoneLevel = 1;
 		try
 		{
@@ -164,7 +156,7 @@ public class PartsTests
 	[Fact]
 	public void MeshCutPicksTriggerPartsByYawAndIgnoresMissesAndRepeats()
 	{
-		Reset();
+		Play.Reset(Play.NewPrefs());
 		new GameObject("Tower").AddComponent<PlatformManager>();
 		DoMeshCut cut = Add<DoMeshCut>("DoMeshCut");
 		Host.FillPlaceholders(cut.gameObject);
@@ -201,7 +193,7 @@ public class PartsTests
 	[Fact]
 	public void CutTestCutsWhatItsRayMeets()
 	{
-		Reset();
+		Play.Reset(Play.NewPrefs());
 		new GameObject("Tower").AddComponent<PlatformManager>();
 		Add<DoMeshCut>("DoMeshCut");
 		GameObject box = Cube("Box", null, new Vector3(0, 100, 5));
@@ -217,7 +209,7 @@ public class PartsTests
 	[Fact]
 	public void TablesReadAsInTheCsv()
 	{
-		Reset();
+		Play.Reset(Play.NewPrefs());
 		StageStory story = DataManager.GetStageStoryByID(1);
 		Assert.Equal(new object[] { "First Steps", 3, 15f, 20f, 5, "Mind the red keys" }, new object[] { story.name, story.startCount, story.startHeight, story.startAngleMax, story.count, story.chat03 });
 		Assert.Equal("Coda", DataManager.GetStageStoryNewByID(5).name);
@@ -247,7 +239,7 @@ public class PartsTests
 	[Fact]
 	public void PoolsPreloadSpawnReuseAndDestroy()
 	{
-		Reset();
+		Play.Reset(Play.NewPrefs());
 		ConstantVar.ResourcePath_Particle_ShockEffect = "Particles/ShockEffect";
 		GameObject game = new GameObject("Game");
 		PoolManager manager = game.AddComponent<PoolManager>();
@@ -298,7 +290,7 @@ public class PartsTests
 	[InlineData(false)]
 	public void ThemeAppliesItsDataAndCylindersTurnOnlyIfItSaysSo(bool rotate)
 	{
-		Reset();
+		Play.Reset(Play.NewPrefs());
 		GameObject towerObject = new GameObject("Tower");
 		towerObject.SetActive(false); // its Awake is not needed here
 		PlatformManager tower = towerObject.AddComponent<PlatformManager>();

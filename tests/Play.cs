@@ -1,8 +1,12 @@
 // Runs the example as a new user would, in its own process with its own PlayerPrefs file, so no
-// static state (singletons, Messenger listeners, pools, PlayerPrefs) leaks between tests.
+// static state (singletons, Messenger listeners, pools, PlayerPrefs) leaks between tests; and the one
+// reset that the in-process tests start from.
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using UnityEngine;
 
 static class Play
 {
@@ -11,12 +15,25 @@ static class Play
 		return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 	}
 
-	// The commands go in through a file, as typed lines on standard input.
+	// A prefs file for a returning user: lines "i<TAB>PlayerPrefs_Key<TAB>value" as PlayerPrefs keeps them.
+	public static string Prefs(params string[] lines)
+	{
+		string file = NewPrefs();
+		File.WriteAllLines(file, lines);
+		return file;
+	}
+
 	public static string RunWith(string prefs, params string[] commands)
+	{
+		return Program("Example.dll", prefs, commands);
+	}
+
+	// The commands go in through a file, as typed lines on standard input.
+	public static string Program(string dll, string prefs, params string[] commands)
 	{
 		string input = Path.GetTempFileName();
 		File.WriteAllText(input, string.Join("\n", commands) + "\n");
-		ProcessStartInfo start = new ProcessStartInfo("/bin/sh", "-c \"dotnet Example.dll < '" + input + "' 2>&1\"")
+		ProcessStartInfo start = new ProcessStartInfo("/bin/sh", "-c \"dotnet " + dll + " < '" + input + "' 2>&1\"")
 		{
 			RedirectStandardOutput = true,
 			WorkingDirectory = AppContext.BaseDirectory,
@@ -34,5 +51,15 @@ static class Play
 	public static string Run(params string[] commands)
 	{
 		return RunWith(NewPrefs(), commands);
+	}
+
+	// In-process tests: the given PlayerPrefs file, no objects, time, input or cached assets
+	// (Host.Reset), no Messenger listeners and no pools left from an earlier test.
+	public static void Reset(string prefs)
+	{
+		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
+		Host.Reset();
+		((IDictionary)typeof(Messenger).GetField("eventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+		PoolManager.Pools.Clear();
 	}
 }

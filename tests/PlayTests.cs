@@ -7,15 +7,13 @@ public class PlayTests
 	// A PlayerPrefs file holding "Name=value" pairs (key PlayerPrefs_Name), as the game would have left it.
 	static string Prefs(params string[] pairs)
 	{
-		string file = Play.NewPrefs();
-		string text = "";
-		foreach (string pair in pairs)
+		string[] lines = new string[pairs.Length];
+		for (int i = 0; i < pairs.Length; i++)
 		{
-			string[] kv = pair.Split('=');
-			text += (int.TryParse(kv[1], out _) ? "i" : "s") + "\tPlayerPrefs_" + kv[0] + "\t" + kv[1] + "\n";
+			string[] kv = pairs[i].Split('=');
+			lines[i] = (int.TryParse(kv[1], out _) ? "i" : "s") + "\tPlayerPrefs_" + kv[0] + "\t" + kv[1];
 		}
-		File.WriteAllText(file, text);
-		return file;
+		return Play.Prefs(lines);
 	}
 
 	// The output cut after each show (each ends with its "tower y" line); nothing may throw.

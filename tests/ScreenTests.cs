@@ -1,9 +1,7 @@
 // Screens and services (issue 7): each job through the example in its own process; the screens
 // that only a message opens, which nothing in the game sends, in-process (class InProcess below).
 using System;
-using System.Collections;
 using System.IO;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UIFrame;
 using UnityEngine;
@@ -11,14 +9,6 @@ using Xunit;
 
 public class ScreenTests
 {
-	// A prefs file for a returning user: lines "i<TAB>PlayerPrefs_Key<TAB>value" as PlayerPrefs keeps them.
-	static string Prefs(params string[] lines)
-	{
-		string file = Play.NewPrefs();
-		File.WriteAllLines(file, lines);
-		return file;
-	}
-
 	static int Count(string text, string part)
 	{
 		return Regex.Matches(text, Regex.Escape(part)).Count;
@@ -29,7 +19,7 @@ public class ScreenTests
 	[Fact]
 	public void BallButtonOpensTheSkinWindowWhereAnUnlockedSkinIsChosen()
 	{
-		string prefs = Prefs("i\tPlayerPrefs_CurrLevel\t4");
+		string prefs = Play.Prefs("i\tPlayerPrefs_CurrLevel\t4");
 		string shown = Play.RunWith(prefs, "click GameUI ClickBallBtn", "show", "wait 1", "show",
 			"click Grid/BallSkinsItem#2", "show Grid/BallSkinsItem#1", "show Grid/BallSkinsItem#2",
 			"click BallUI ClickHideBtn", "wait 1", "show", "click GameUI ClickBallBtn", "wait 1", "show", "click Grid/BallSkinsItem#1");
@@ -55,7 +45,7 @@ public class ScreenTests
 	[Fact]
 	public void SkinProgressFollowsEachSkinsCondition()
 	{
-		string shown = Play.RunWith(Prefs("i\tPlayerPrefs_CurrLevel\t4", "i\tPlayerPrefs_BestScore_Story\t50",
+		string shown = Play.RunWith(Play.Prefs("i\tPlayerPrefs_CurrLevel\t4", "i\tPlayerPrefs_BestScore_Story\t50",
 			"i\tPlayerPrefs_LoginDays\t1", "i\tPlayerPrefs_BestScore_Endless\t60"), "click GameUI ClickBallBtn", "wait 1", "show");
 		Assert.Contains("slider " + Item + "/processSlider = 0.50\nslider " + Item + "/processSlider = 0.67\ntower", shown);
 		Assert.Equal(2, Count(shown, "slider " + Item));
@@ -117,7 +107,7 @@ public class ScreenTests
 	[InlineData(51, "B", "Level(51-100) Level_Start=51")]
 	public void AnalyticsEventsCarryTheLevelBandAndTheABGroup(int level, string group, string levelStart)
 	{
-		string shown = Play.RunWith(Prefs("i\tPlayerPrefs_CurrLevel\t" + level, "s\tPlayerPrefs_ABType\t" + group,
+		string shown = Play.RunWith(Play.Prefs("i\tPlayerPrefs_CurrLevel\t" + level, "s\tPlayerPrefs_ABType\t" + group,
 			"i\tPlayerPrefs_IsFirstDead\t0", "i\tPlayerPrefs_IsFirstEnterGame\t0"),
 			"click GameUI ClickChangeType", "wait 1", "fall 16", "hit Fail", "wait 2", "click DeadUI ClickRestartBtn");
 		Assert.Contains("Analytics: " + levelStart + "\nAnalytics: UI Button_Clicks=Normal\n", shown);
@@ -131,9 +121,7 @@ public class ScreenTests
 	{
 		static UIManager NewScene(params string[] prefs)
 		{
-			Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Prefs(prefs));
-			Host.Reset();
-			((IDictionary)typeof(Messenger).GetField("eventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+			Play.Reset(Play.Prefs(prefs));
 			GameObject root = new GameObject("UI Root");
 			root.SetActive(false);
 			SoundController sound = root.AddComponent<SoundController>();
