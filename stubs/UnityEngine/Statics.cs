@@ -111,7 +111,7 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
-        public static void Save()
+        static void Save()
         {
             var lines = new List<string>();
             foreach (var kv in Values)
