@@ -57,6 +57,8 @@ public class Ball : MSingleton<Ball> {
     }
 
     public void PassPlatform() {
+        //the platform fallen through gives up its cylinder as on a bounce, without the piano
+        MSingleton<PlatformManager>.Instance.HitPlatform(false);
         int count = passCount;
         passCount++;
         Messenger.Broadcast<int>("Messenger_PassPlatform", count);

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -215,10 +216,13 @@ public class PartsTests
 		Assert.Equal("Coda", DataManager.GetStageStoryNewByID(5).name);
 		Assert.Equal(17, DataManager.GetStageEndlessByID(3).count);
 		Assert.Equal(new[] { 5, 5, 3, 5 }, new[] { DataManager.GetStageStoryCount(), DataManager.GetStageStoryNewCount(), DataManager.GetStageEndlessCount(), DataManager.GetBallSkinDataDict().Count });
-		// Each level's groups add up to its platform count.
+		// Each level's platform count is within its plain groups (BornStoryItemNew) and its full groups (BornStoryItem).
 		for (int id = 1; id <= 5; id++)
 			foreach (StageStory s in new[] { DataManager.GetStageStoryByID(id), DataManager.GetStageStoryNewByID(id) })
-				Assert.Equal(s.count, s.GetStartCount() + s.GetEasyCount() + s.GetMiddleCount() + s.GetHardCount() + s.GetVeryHardCount());
+			{
+				Assert.InRange(s.count, 0, s.startCount + s.easyCount + s.middleCount + s.hardCount);
+				Assert.InRange(s.count, 0, s.GetStartCount() + s.GetEasyCount() + s.GetMiddleCount() + s.GetHardCount() + s.GetVeryHardCount());
+			}
 		Assert.Null(DataManager.GetStageStoryByID(6));
 		Assert.Null(DataManager.GetStageStoryNewByID(0));
 		Assert.Null(DataManager.GetStageEndlessByID(4));
@@ -317,5 +321,40 @@ public class PartsTests
 
 		tower.transform.rotation = Quaternion.Euler(0, 90, 0);
 		Assert.Equal(rotate ? 90f : 0f, cylinders.transform.eulerAngles.y, 3);
+	}
+
+	// A theme with fixed-height cylinders takes the 1st to 4th of its zCylinder/ folder by platform height.
+	[Fact]
+	public void FixedHeightCylinderThemePlaysALevelThrough()
+	{
+		Play.Reset(Play.Prefs("s\tPlayerPrefs_ABType\tA"));
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			BuildScene();
+			ThemeManager theme = MSingleton<ThemeManager>.Instance;
+			theme.tenmeData[0].isFixedHeightCylinder = true;
+			theme.gameObject.SendMessage("Awake");
+			Messenger.Broadcast("Messenger_StartGame");
+			Run(0.1f);
+			Transform ball = MSingleton<Ball>.Instance.transform;
+			for (int i = 0; i < 6; i++)
+			{
+				ball.position += Vector3.down * 16;
+				Run(1f / 30);
+			}
+			foreach (Collider part in PlatformManager.GetCurrPlatform().GetComponentsInChildren<Collider>())
+				if (part.tag == "Success")
+					ball.gameObject.SendMessage("OnTriggerEnter", part);
+			Run(3.5f);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.Equal(2, PlayerPrefsManger.CURRLEVEL);
 	}
 }

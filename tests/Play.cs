@@ -3,6 +3,7 @@
 // reset that the in-process tests start from.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
@@ -54,12 +55,16 @@ static class Play
 	}
 
 	// In-process tests: the given PlayerPrefs file, no objects, time, input or cached assets
-	// (Host.Reset), no Messenger listeners and no pools left from an earlier test.
+	// (Host.Reset), no Messenger listeners, no pools and no tower platforms left from an earlier test.
 	public static void Reset(string prefs)
 	{
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
 		Host.Reset();
 		((IDictionary)typeof(Messenger).GetField("eventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		PoolManager.Pools.Clear();
+		BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
+		((IList)typeof(PlatformManager).GetField("currPlatforms", statics).GetValue(null)).Clear();
+		typeof(PlatformManager).GetField("platformsQueue", statics).SetValue(null, new Queue<Transform>());
+		typeof(PlatformManager).GetField("currPlatformIndex", statics).SetValue(null, 0);
 	}
 }

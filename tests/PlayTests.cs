@@ -1,4 +1,5 @@
 // Playing a level (issue 6): each job from the start command, in its own process with its own PlayerPrefs.
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -111,6 +112,23 @@ public class PlayTests
 		Assert.Contains("GameUI/level = Level 2", shown[1]);
 		Assert.Contains("scoreCon/scoreLabel = 21", shown[1]);
 		Assert.Contains("PlayerPrefs_CurrLevel\t2", File.ReadAllText(prefs));
+	}
+
+	// The switches that load other platforms (new-layout folders, art test placeholders) or build the story
+	// from the plain groups: level 3 (12 platforms) still plays through to its success screen.
+	[Theory]
+	[InlineData("NewPathPlatform")]
+	[InlineData("ArtTestScene")]
+	[InlineData("UseNewStoryLogic")]
+	public void SwitchedPlatformsAndStoryLogicPlayALevelThrough(string name)
+	{
+		List<string> commands = new List<string> { "drag 80" };
+		for (int i = 0; i < 13; i++)
+			commands.Add("fall 16");
+		commands.Add("hit Success");
+		commands.Add("show");
+		string[] shown = Shows(Prefs("ABType=A", "CurrLevel=3", "AB_" + name + "=1"), commands.ToArray());
+		Assert.Contains("screen SuccessUI", shown[0]);
 	}
 
 	[Fact]
