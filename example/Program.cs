@@ -29,7 +29,7 @@ static class Program
 				case "drag": Drag(Number(arg)); break;
 				case "fall": Fall(Number(arg)); break;
 				case "hit": Hit(arg); break;
-				case "show": if (arg == null) Show(); else Parts(Scene.Find(arg).transform); break;
+				case "show": if (arg == null) Show(); else Parts(arg); break;
 				case "quit": return;
 				default: Console.WriteLine("unknown command: " + words[0]); break;
 			}
@@ -50,14 +50,27 @@ static class Program
 	// What an NGUI button sends: OnClick, or the method its event delegate names.
 	static void Click(string name, string method)
 	{
-		GameObject target = Scene.Find(name);
+		GameObject target = Find(name);
 		if (target == null)
-		{
-			Console.WriteLine("no object: " + name);
 			return;
-		}
 		target.SendMessage(method);
 		Run(Frame);
+	}
+
+	// The named object, or null after saying that there is none.
+	static GameObject Find(string name)
+	{
+		GameObject found = Scene.Find(name);
+		if (found == null)
+			Console.WriteLine("no object: " + name);
+		return found;
+	}
+
+	static void Parts(string name)
+	{
+		GameObject parent = Find(name);
+		if (parent != null)
+			Parts(parent.transform);
 	}
 
 	static void Key(KeyCode key)

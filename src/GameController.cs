@@ -14,7 +14,7 @@ public class GameController : MonoBehaviour {
     public static GameType CurrGameType { get; private set; }
     public static bool IsFirstEnterGame { get; private set; }
     //1 = good phone (platforms are mesh cut when they break), 2 = middle, 3 = bad: FlurryManager.Event_PhoneQuality order
-    public static int GetPhoneLevel { get; set; } = 2;
+    public static int GetPhoneLevel { get; private set; }
 
     //degrees the tower turns per pixel of horizontal drag
     public float rotateSensitivity = 0.5f;
@@ -27,6 +27,10 @@ public class GameController : MonoBehaviour {
         Messenger.AddListener("Messenger_StartGame", StartGame);
         Messenger.AddListener("Messenger_Revive", Revive);
         Messenger.AddListener("Messenger_GameSuccess", GameSuccess);
+        //the phone is rated once, by its memory: 2 GB and up good, 1 GB and up middle, less bad
+        int memory = SystemInfo.systemMemorySize;
+        GetPhoneLevel = memory >= 2048 ? 1 : memory >= 1024 ? 2 : 3;
+        FlurryManager.RecordFlurry((FlurryManager.Event_PhoneQuality)(GetPhoneLevel - 1));
         IsFirstEnterGame = PlayerPrefs.GetInt("PlayerPrefs_IsFirstEnterGame", 1) == 1;
         PlayerPrefs.SetInt("PlayerPrefs_IsFirstEnterGame", 0);
         DateTime now = DateTime.Now;

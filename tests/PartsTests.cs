@@ -123,35 +123,29 @@ public class PartsTests
 	public void MeshCutBreaksThePartUnderTheRayOnAGoodPhone()
 	{
 		Play.Reset(Play.NewPrefs());
-		GameController.GetPhoneLevel = 1;
-		try
-		{
-			BuildScene();
-			// The example's theme shows break effects instead; this theme breaks platforms apart.
-			ThemeManager theme = MSingleton<ThemeManager>.Instance;
-			theme.tenmeData[0].isShowBreakEffect = false;
-			theme.gameObject.SendMessage("Awake");
-			Transform platform = PlatformManager.GetCurrPlatform();
-			Transform part = platform.Find("Normal"); // the start platform's one part, along -z
-			part.GetComponent<MeshFilter>().sharedMesh = CubeMesh();
-			MSingleton<Ball>.Instance.transform.position = platform.position + Vector3.down * 2;
-			Run(1f / 30);
+		BuildScene();
+		// The game rates the phone by its memory; every machine here has over 2 GB: a good phone.
+		Assert.Equal(1, GameController.GetPhoneLevel);
+		// The example's theme shows break effects instead; this theme breaks platforms apart.
+		ThemeManager theme = MSingleton<ThemeManager>.Instance;
+		theme.tenmeData[0].isShowBreakEffect = false;
+		theme.gameObject.SendMessage("Awake");
+		Transform platform = PlatformManager.GetCurrPlatform();
+		Transform part = platform.Find("Normal"); // the start platform's one part, along -z
+		part.GetComponent<MeshFilter>().sharedMesh = CubeMesh();
+		MSingleton<Ball>.Instance.transform.position = platform.position + Vector3.down * 2;
+		Run(1f / 30);
 
-			Transform pieces = MSingleton<DoMeshCut>.Instance.piecesParent;
-			AssertPieces(pieces, 2);
-			Assert.False(part.gameObject.activeSelf);
-			Run(0.5f);
-			Assert.True(part.gameObject.activeSelf);
-			Assert.Equal(2, pieces.childCount);
-			foreach (Transform piece in pieces) Assert.False(piece.gameObject.activeSelf);
-			Messenger.Broadcast("Messenger_StartGame");
-			Run(1f / 30);
-			Assert.Equal(0, pieces.childCount);
-		}
-		finally
-		{
-			GameController.GetPhoneLevel = 2;
-		}
+		Transform pieces = MSingleton<DoMeshCut>.Instance.piecesParent;
+		AssertPieces(pieces, 2);
+		Assert.False(part.gameObject.activeSelf);
+		Run(0.5f);
+		Assert.True(part.gameObject.activeSelf);
+		Assert.Equal(2, pieces.childCount);
+		foreach (Transform piece in pieces) Assert.False(piece.gameObject.activeSelf);
+		Messenger.Broadcast("Messenger_StartGame");
+		Run(1f / 30);
+		Assert.Equal(0, pieces.childCount);
 	}
 
 	[Fact]

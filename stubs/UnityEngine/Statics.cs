@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (UnityEngine): Time, Input, KeyCode, Screen, Application, PlayerPrefs, Debug.
+// Stands in for the Unity engine (UnityEngine): Time, Input, KeyCode, Screen, Application, SystemInfo, PlayerPrefs, Debug.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -63,6 +63,13 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; }
         /// <summary>Sends OnApplicationQuit and sets Host.QuitRequested; the host ends the program.</summary>
         public static void Quit() { Host.Quit(); }
+    }
+
+    /// <summary>The device as this machine reports it.</summary>
+    public sealed class SystemInfo
+    {
+        /// <summary>This machine's memory in MB.</summary>
+        public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
     }
 
     public sealed class Debug
