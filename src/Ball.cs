@@ -57,7 +57,7 @@ public class Ball : MSingleton<Ball> {
     }
 
     public void PassPlatform() {
-        //the platform fallen through gives up its cylinder as on a bounce, without the piano
+        //the platform fallen through (or smashed, below) gives up its cylinder as on a bounce, without the piano
         MSingleton<PlatformManager>.Instance.HitPlatform(false);
         int count = passCount;
         passCount++;
@@ -80,6 +80,7 @@ public class Ball : MSingleton<Ball> {
             int count = passCount;
             //the smashed platform is the first pass of the next run, so the count stays in step with the platforms
             passCount = 1;
+            MSingleton<PlatformManager>.Instance.HitPlatform(false);
             Messenger.Broadcast<int, bool>("Messenger_PassPlatform_Shock", count, true);
             return;
         }

@@ -115,7 +115,8 @@ public class PlayTests
 	}
 
 	// The switches that load other platforms (new-layout folders, art test placeholders) or build the story
-	// from the plain groups: level 3 (12 platforms) still plays through to its success screen.
+	// from the plain groups: level 3 (12 platforms) still plays through to its success screen, with four
+	// smashes on the way, so that pooled platforms passed or smashed come back.
 	[Theory]
 	[InlineData("NewPathPlatform")]
 	[InlineData("ArtTestScene")]
@@ -123,7 +124,9 @@ public class PlayTests
 	public void SwitchedPlatformsAndStoryLogicPlayALevelThrough(string name)
 	{
 		List<string> commands = new List<string> { "drag 80" };
-		for (int i = 0; i < 13; i++)
+		for (int i = 0; i < 4; i++)
+			commands.AddRange(new[] { "fall 16", "fall 16", "hit Normal" });
+		for (int i = 0; i < 5; i++)
 			commands.Add("fall 16");
 		commands.Add("hit Success");
 		commands.Add("show");
