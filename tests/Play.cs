@@ -60,9 +60,9 @@ static class Play
 	{
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefs);
 		Host.Reset();
-		((IDictionary)typeof(Messenger).GetField("eventTable", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-		PoolManager.Pools.Clear();
 		BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Static;
+		((IDictionary)typeof(Messenger).GetField("eventTable", statics).GetValue(null)).Clear();
+		PoolManager.Pools.Clear();
 		((IList)typeof(PlatformManager).GetField("currPlatforms", statics).GetValue(null)).Clear();
 		typeof(PlatformManager).GetField("platformsQueue", statics).SetValue(null, new Queue<Transform>());
 		typeof(PlatformManager).GetField("currPlatformIndex", statics).SetValue(null, 0);
