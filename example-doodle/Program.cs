@@ -8,10 +8,9 @@ using UnityEngine;
 
 public class DemoUIManager : UIManagerBase
 {
-	// NotifyStateChange hands in the coming window first, then the current one.
 	public override void OnStateChange(UIWindowBase preWindow, UIWindowBase currentState)
 	{
-		DoodleTour.Say("state " + (currentState ? currentState.GetType().Name : "none") + " -> " + preWindow.GetType().Name);
+		DoodleTour.Say("state " + (preWindow ? preWindow.GetType().Name : "none") + " -> " + currentState.GetType().Name);
 	}
 
 	public override void DispatchEvent(string eventName, int id)

@@ -109,6 +109,7 @@ public class LevelProcessEffect : MonoBehaviour {
 	{
 		ps.enableEmission = false;	
 		ps2.enableEmission = false;	
+		isShow = false;
 
 		windZone.SetActive (type != GameType.Endless);
 	}

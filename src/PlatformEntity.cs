@@ -95,7 +95,6 @@ public class PlatformEntity : MonoBehaviour
     {
         if (isInit)
             return;
-        BeforeShock();
         for (int i = 0; i < transform.childCount; i++)
         {
             Rigidbody transformColider = transform.GetChild(i).GetComponent<Rigidbody>();
@@ -177,6 +176,7 @@ public class PlatformEntity : MonoBehaviour
             else
                 triggerRenderer.Add(allRenderers[i]);
         }
+        BeforeShock();
     }
 
     public void BeShock()

@@ -894,7 +894,7 @@ public class PlatformManager : MSingleton<PlatformManager> {
                 platform.transform.localPosition = Vector3.up * currentYOffset;
                 platform.transform.localRotation = Quaternion.Euler(Vector3.up * constructAngle);
                 platform.transform.localScale = Vector3.one;
-            } else if (index < stageStory.startCount + stageStory.easyCount + stageStory.middleCount + stageStory.hardCount) {
+            } else {
                 constructAngle += Mathf.Sign(UnityEngine.Random.Range(-5, 5)) * UnityEngine.Random.Range(90, 180);
                 type = PlatformPath.CylinderHeightType.height17;
                 newType = PlatformPath.CylinderHeightTypeNew.height180;
@@ -1206,13 +1206,13 @@ public class PlatformManager : MSingleton<PlatformManager> {
 
     void DestroyPlatformMethod(Transform platform) {
         PlatformEntity platformEntity = null;
-        if (platformTransEntityDic.ContainsKey(currPlatforms[currPlatformIndex].transform)) {
-            platformEntity = platformTransEntityDic[currPlatforms[currPlatformIndex].transform];
+        if (platformTransEntityDic.ContainsKey(platform)) {
+            platformEntity = platformTransEntityDic[platform];
         } else {
-            if (currPlatforms[currPlatformIndex].GetComponent<PlatformEntity>()) {
-                platformEntity = currPlatforms[currPlatformIndex].GetComponent<PlatformEntity>();
+            if (platform.GetComponent<PlatformEntity>()) {
+                platformEntity = platform.GetComponent<PlatformEntity>();
             } else {
-                platformEntity = currPlatforms[currPlatformIndex].AddComponent<PlatformEntity>();
+                platformEntity = platform.gameObject.AddComponent<PlatformEntity>();
             }
         }
         platformEntity.Init();
@@ -1254,7 +1254,7 @@ public class PlatformManager : MSingleton<PlatformManager> {
             platformEntity.platformRotateList[i].StartRotate();
         }
         for (int i = 0; i < platformEntity.platformVerticalMoveList.Count; i++) {
-            platformEntity.platformVerticalMoveList[i].StopMove();
+            platformEntity.platformVerticalMoveList[i].StartMove();
         }
 
         DespawnDropEffect(platformEntity.transform);
@@ -1435,7 +1435,7 @@ public class PlatformManager : MSingleton<PlatformManager> {
         cylindersQueue.Enqueue(cylinder);
     }
     void UpdateBornPlatform(int continuousCount) {
-        if (cylindersQueue.Peek().position.y - platformsQueue.Peek().position.y >= cyclindersUpdateHeight) {
+        if (cylindersQueue.Count > 0 && cylindersQueue.Peek().position.y - platformsQueue.Peek().position.y >= cyclindersUpdateHeight) {
             UpdateBornCylinderPlatform();
         }
         passLevelCount++;

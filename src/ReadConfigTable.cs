@@ -8,6 +8,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using System.Reflection;
 
 // 读取配置表
@@ -144,10 +145,10 @@ public class ReadConfigTable : MonoBehaviour {
 			return int.Parse(value);
 		} else if (type == typeof(float))
 		{
-			return float.Parse(value);
+			return float.Parse(value, CultureInfo.InvariantCulture);
 		} else if(type == typeof(double))
 		{
-			return double.Parse(value);
+			return double.Parse(value, CultureInfo.InvariantCulture);
 		} else if (type == typeof(string))
 		{
 			return value;

@@ -101,7 +101,7 @@ public class SceneColorController : MonoBehaviour {
 			return;
 		}
 
-		if (GameController.CurrGameType.Equals (GameType.Story) && currProcess != 3 && currProcess != 2) {
+		if (GameController.CurrGameType.Equals (GameType.Story) && currProcess != 3) {
 			if(currProcess == 1 && PlatformManager.Instance.GetProcess > 0.333f)
 			{
 				ChangeToSecondEffect();
@@ -112,7 +112,7 @@ public class SceneColorController : MonoBehaviour {
 			}
 		}
 
-		StopAllCoroutines ();
+		StopCoroutine ("BeOri");
 
 		isChange = true;
 

@@ -18,7 +18,7 @@ public class ShockEffect : MonoBehaviour
 		CancelInvoke ("PlayEnd");
 		Invoke ("PlayEnd", 3f);
 
-		int index = Mathf.Clamp (conCount - 2, 0, uiSpriteNameArr.Length - 1);
+		int index = Mathf.Clamp (conCount - 2, 0, uiLabelTextArr.Length - 1);
 
 		mUILabel.text = uiLabelTextArr [index];
 	}

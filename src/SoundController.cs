@@ -175,17 +175,17 @@ public class SoundController : MSingleton<SoundController> {
 
     public void AutoPlay()
     {
+        if (Mathf.Abs(Time.unscaledTime - lastPlayTime) <= 0.1f)
+        {
+            return;
+        }
+        lastPlayTime = Time.unscaledTime;
         PianoType pianoType = (PianoType)currMusic[currIndex];
         currIndex++;
         if (currIndex >= currMusic.Length)
         {
             currIndex = 0;
         }
-        if (Mathf.Abs(Time.unscaledTime - lastPlayTime) <= 0.1f)
-        {
-            return;
-        }
-        lastPlayTime = Time.unscaledTime;
         if (pianoType == PianoType.piano_01)
         {
             PlayEffect(SoundsType.piano_01, false);
@@ -224,7 +224,7 @@ public class SoundController : MSingleton<SoundController> {
 	//控制背景音乐的停止播放
 	public void StopBg ()
 	{
-		if (audioSourceBg.isPlaying) {
+		if (audioSourceBg && audioSourceBg.isPlaying) {
 			audioSourceBg.Stop();
 		}
 	}

@@ -41,9 +41,12 @@ public class DoodleTests
 	public void ShowingByIdHidesTheOthersKeepsTheFixedOneAndEscapeGoesBack()
 	{
 		DemoUIManager ui = Scene();
+		UIWindowBase told = null;
+		ui.RegisterStateChangeListener(w => told = w);
 		UIWindowBase bar = UIManagerBase.StaticShow("UI/DoodleTopBar", 3);
 		UIWindowBase home = ui.ShowWindow(1);
 		UIWindowBase shop = ui.ShowWindow(2);
+		Assert.Same(shop, told);
 		Assert.Equal("UIFixedWidowRoot", bar.transform.parent.name);
 		Assert.Equal(100, bar.GetComponent<UIPanel>().depth);
 		Assert.True(Open(bar) && Open(shop) && !Open(home));
@@ -55,9 +58,29 @@ public class DoodleTests
 
 		Escape();
 		Assert.True(Open(bar) && Open(home) && !Open(shop));
+		Assert.Same(home, told);
 		Assert.Same(home, ui.GetGameWindow(1));
 		Escape();
 		Assert.True(Open(home));
+
+		// Hidden with the rest, the current window shows again when asked for.
+		ui.HideAllShowingWindow();
+		Assert.False(Open(home));
+		Assert.Same(home, ui.ShowWindow(1));
+		Assert.True(Open(home));
+		Assert.Null(home.NavigationData);	// not a way back to itself
+	}
+
+	// Shown by path alone (no id), each prefab gives its own window.
+	[Fact]
+	public void ShowingByPathAloneLoadsEachPrefab()
+	{
+		DemoUIManager ui = Scene();
+		UIWindowBase home = UIManagerBase.StaticShow("UI/DoodleHome");
+		UIWindowBase shop = UIManagerBase.StaticShow("UI/DoodleShop");
+		Assert.IsType<ShopWindow>(shop);
+		Assert.True(Open(shop) && !Open(home));
+		Assert.Same(shop, ui.GetGameWindow(2));
 	}
 
 	[Fact]

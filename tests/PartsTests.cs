@@ -1,6 +1,7 @@
 // The parts outside the example's scene (issue 8, items 2-7), in-process on the engine stand-in.
 // Each test starts from Host.Reset with a fresh PlayerPrefs file, no Messenger listeners and no pools;
-// the mesh cut runs in the example's scene built in-process (the example has no switch for it).
+// the mesh cut, the other themes and the tower's rules that need changed data run in the example's
+// scene built in-process (the example has no switch for them).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -90,6 +91,18 @@ public class PartsTests
 		button.state = false;
 		button.gameObject.SendMessage("OnClick");
 		Assert.False(button.target.activeSelf);
+	}
+
+	[Fact]
+	public void BlackMaskShowsItsSpriteAndHidesIt()
+	{
+		Play.Reset(Play.NewPrefs());
+		UIFrame.BlackMask mask = Add<UIFrame.BlackMask>("BlackMask");
+		mask.uiSprite = Add<UISprite>("Sprite");
+		mask.ShowBlackMask();
+		Assert.Equal(0.1764706f, mask.uiSprite.alpha);
+		mask.HideBlackMask();
+		Assert.Equal(0f, mask.uiSprite.alpha);
 	}
 
 	[Theory]
@@ -321,34 +334,108 @@ public class PartsTests
 	[Fact]
 	public void FixedHeightCylinderThemePlaysALevelThrough()
 	{
-		Play.Reset(Play.Prefs("s\tPlayerPrefs_ABType\tA"));
+		Played(theme => theme.isFixedHeightCylinder = true, () =>
+		{
+			Fall(6);
+			Succeed();
+		}, "s\tPlayerPrefs_ABType\tA");
+		Assert.Equal(2, PlayerPrefsManger.CURRLEVEL);
+	}
+
+	// The example's scene built in this process, its theme changed, a game started and played; nothing
+	// it logs may be an exception.
+	static void Played(Action<ThemeData> theme, Action play, params string[] prefs)
+	{
+		Play.Reset(Play.Prefs(prefs));
 		TextWriter console = Console.Out;
 		StringWriter log = new StringWriter();
 		Console.SetOut(log);
 		try
 		{
 			BuildScene();
-			ThemeManager theme = MSingleton<ThemeManager>.Instance;
-			theme.tenmeData[0].isFixedHeightCylinder = true;
-			theme.gameObject.SendMessage("Awake");
+			theme(MSingleton<ThemeManager>.Instance.tenmeData[0]);
+			MSingleton<ThemeManager>.Instance.gameObject.SendMessage("Awake");
 			Messenger.Broadcast("Messenger_StartGame");
 			Run(0.1f);
-			Transform ball = MSingleton<Ball>.Instance.transform;
-			for (int i = 0; i < 6; i++)
-			{
-				ball.position += Vector3.down * 16;
-				Run(1f / 30);
-			}
-			foreach (Collider part in PlatformManager.GetCurrPlatform().GetComponentsInChildren<Collider>())
-				if (part.tag == "Success")
-					ball.gameObject.SendMessage("OnTriggerEnter", part);
-			Run(3.5f);
+			play();
 		}
 		finally
 		{
 			Console.SetOut(console);
 		}
 		Assert.DoesNotContain("Exception", log.ToString());
-		Assert.Equal(2, PlayerPrefsManger.CURRLEVEL);
+	}
+
+	static void Fall(int platforms)
+	{
+		for (int i = 0; i < platforms; i++)
+		{
+			MSingleton<Ball>.Instance.transform.position += Vector3.down * 16;
+			Run(1f / 30);
+		}
+	}
+
+	// The ball meets the last platform's Success part and the next level comes.
+	static void Succeed()
+	{
+		foreach (Collider part in PlatformManager.GetCurrPlatform().GetComponentsInChildren<Collider>())
+			if (part.tag == "Success")
+				MSingleton<Ball>.Instance.gameObject.SendMessage("OnTriggerEnter", part);
+		Run(3.5f);
+	}
+
+	// A theme that neither breaks platforms with an effect nor has cylinders: the endless tower takes
+	// apart each passed platform itself and keeps growing.
+	[Fact]
+	public void EndlessTowerWithoutBreakEffectOrCylindersGoesOn()
+	{
+		Played(theme => { theme.isShowBreakEffect = false; theme.isExitCylinder = false; }, () =>
+		{
+			Messenger.Broadcast("Messenger_ChangeGameType", GameType.Endless);
+			Messenger.Broadcast("Messenger_StartGame");
+			Run(0.1f);
+			Fall(12);
+			Run(1f);
+			Assert.True(MSingleton<PlatformManager>.Instance.GetProcess >= 12 / 30f);
+		}, "s\tPlayerPrefs_ABType\tA", "i\tPlayerPrefs_CurrLevel\t5");
+	}
+
+	// Past a third of a story level the second background effect fades in; past two thirds the third one plays.
+	[Fact]
+	public void StoryProgressFadesInTheSecondThenTheThirdBackgroundEffect()
+	{
+		Played(theme => { }, () =>
+		{
+			SceneColorController colors = (SceneColorController)UnityEngine.Object.FindObjectOfType(typeof(SceneColorController));
+			while (MSingleton<PlatformManager>.Instance.GetProcess <= 0.34f)
+				Fall(1);
+			Run(1.2f);
+			Assert.True(colors.effect02.activeSelf && !colors.effect03.activeSelf);
+			Assert.Equal(1f, colors.effect02BgRenderer.material.GetColor("_MainColor").a, 1);
+			while (MSingleton<PlatformManager>.Instance.GetProcess <= 0.67f)
+				Fall(1);
+			Assert.True(colors.effect03.activeSelf);
+		}, "s\tPlayerPrefs_ABType\tA", "i\tPlayerPrefs_CurrLevel\t3");
+	}
+
+	// With the plain groups, a level's platforms past its hard ones (its very hard ones) are built too.
+	[Fact]
+	public void NewStoryLogicBuildsTheVeryHardPlatformsOfALevel()
+	{
+		StageStory level = DataManager.GetStageStoryByID(4);
+		level.hardCount--;	// 3 start, 4 easy, 5 middle, 3 hard: the 16th platform is very hard
+		try
+		{
+			Played(theme => { }, () =>
+			{
+				Fall(17);
+				Succeed();
+			}, "s\tPlayerPrefs_ABType\tA", "i\tPlayerPrefs_CurrLevel\t4", "i\tPlayerPrefs_AB_UseNewStoryLogic\t1");
+		}
+		finally
+		{
+			level.hardCount++;
+		}
+		Assert.Equal(5, PlayerPrefsManger.CURRLEVEL);
 	}
 }

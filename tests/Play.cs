@@ -66,5 +66,6 @@ static class Play
 		((IList)typeof(PlatformManager).GetField("currPlatforms", statics).GetValue(null)).Clear();
 		typeof(PlatformManager).GetField("platformsQueue", statics).SetValue(null, new Queue<Transform>());
 		typeof(PlatformManager).GetField("currPlatformIndex", statics).SetValue(null, 0);
+		typeof(GameController).GetProperty("CurrGameType").SetValue(null, GameType.Normal);
 	}
 }

@@ -224,6 +224,7 @@ public class ScreenTests
 			Assert.Equal(2, sources.Length);
 			Assert.All(sources, s => Assert.Equal(0f, s.volume));
 			Assert.False(sound.IsSoundOn());
+			sound.StopBg();	// no background source: nothing to stop
 		}
 	}
 }

@@ -270,7 +270,7 @@ namespace Doodle
                     Transform parent = GetTargetRoot(window.windowData.windowType);
 
                     GameHelper.AddChildToTarget(parent, window.transform);
-                    dicAllWindows[id] = window;
+                    dicAllWindows[id <= 0 ? window.Key() : id] = window;
 
                     NGUITools.SetActive(prefab, false);
                 }
@@ -398,14 +398,14 @@ namespace Doodle
 
         public void GoNextWindow(int id, UIWindowBase uiNextState, WindowCoreData showData = null) 
         {
-            if (uiNextState == null || uiNextState == currentState)
+            if (uiNextState == null || (uiNextState == currentState && currentState.Enable))
             {
                 return;
             }
 
             Debug.Log("change to next state: current=[" + currentState + "] next=" + uiNextState);
 
-            if (currentState == null)
+            if (currentState == null || uiNextState == currentState)
             {
                 _ShowWindowX(id, uiNextState, showData, null);
             }
@@ -934,14 +934,14 @@ namespace Doodle
         /// <summary>
         /// 状态改变, 知照事件监听者
         /// </summary>
-        /// <param name="preState"></param>
-        public void NotifyStateChange(UIWindowBase preState)
+        /// <param name="nextState">the window about to become the current one</param>
+        public void NotifyStateChange(UIWindowBase nextState)
         {
-            OnStateChange(preState, currentState);
+            OnStateChange(currentState, nextState);
 
             if (xEventListeners != null)
             {
-                xEventListeners(currentState);
+                xEventListeners(nextState);
             }
 
         }

@@ -25,7 +25,7 @@ namespace UIFrame
 
 		public void HideBlackMask()
 		{
-			uiSprite.alpha = 10;
+			uiSprite.alpha = 0;
 		}
 
 	}
