@@ -391,8 +391,7 @@ public class PartsTests
 	{
 		Played(theme => { theme.isShowBreakEffect = false; theme.isExitCylinder = false; }, () =>
 		{
-			Messenger.Broadcast("Messenger_ChangeGameType", GameType.Endless);
-			Messenger.Broadcast("Messenger_StartGame");
+			((GameUI)UnityEngine.Object.FindObjectOfType(typeof(GameUI))).ClickChangeType();
 			Run(0.1f);
 			Fall(12);
 			Run(1f);
