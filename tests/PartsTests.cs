@@ -1,4 +1,4 @@
-// The parts outside the example's scene (issue 8, items 2-7), in-process on the engine stand-in.
+// The parts outside the example's scene, in-process on the engine stand-in.
 // Each test starts from Host.Reset with a fresh PlayerPrefs file, no Messenger listeners and no pools;
 // the mesh cut, the other themes and the tower's rules that need changed data run in the example's
 // scene built in-process (the example has no switch for them).

@@ -1,4 +1,4 @@
-// Playing a level (issue 6): each job from the start command, in its own process with its own PlayerPrefs.
+// Playing a level: each job from the start command, in its own process with its own PlayerPrefs.
 using System.Collections.Generic;
 using System.IO;
 using Xunit;

@@ -1,4 +1,4 @@
-// Screens and services (issue 7): each job through the example in its own process; the screens
+// Screens and services: each job through the example in its own process; the screens
 // that only a message opens, which nothing in the game sends, in-process (class InProcess below).
 using System;
 using System.IO;

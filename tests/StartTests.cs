@@ -1,4 +1,4 @@
-// The start: the first story level and turning the tower (issue 5).
+// The start: the first story level and turning the tower.
 using Xunit;
 
 public class StartTests
