@@ -49,7 +49,7 @@ namespace Doodle
 
         public delegate void StateChangeListener(UIWindowBase state);
 
-        private event StateChangeListener xEventListeners;
+        private event StateChangeListener stateChangeListeners;
 
         #endregion
 
@@ -341,8 +341,7 @@ namespace Doodle
             // 使用 prefab 上的配置
             showData = baseWindow.windowData;
 
-            WindowCoreData local = showData; 
-            if (local.windowType == UIWindowType.Dialog)
+            if (showData.windowType == UIWindowType.Dialog)
             {
                 AdjustBaseWindowDepth(baseWindow);
 
@@ -357,22 +356,22 @@ namespace Doodle
             }
 
             // 调整层级
-            if (local.adjustDepthWhenShow)
+            if (showData.adjustDepthWhenShow)
             {
                 AdjustBaseWindowDepth(baseWindow);
             }
 
             // 直接显示, 不影响其他窗口
-            if (local.showMode == UIWindowShowMode.VisibleWithNothing)
+            if (showData.showMode == UIWindowShowMode.VisibleWithNothing)
             {
-                baseWindow.InternalShow(this, false, local);
+                baseWindow.InternalShow(this, false, showData);
                  
                 dicShownWindows[id] = baseWindow;
             } 
             // 跳转到下一个窗口
             else 
             {
-                GoNextWindow(id, baseWindow, local);
+                GoNextWindow(id, baseWindow, showData);
             }
 
             return baseWindow;
@@ -407,7 +406,7 @@ namespace Doodle
 
             if (currentState == null || uiNextState == currentState)
             {
-                _ShowWindowX(id, uiNextState, showData, null);
+                _ShowNextWindow(id, uiNextState, showData, null);
             }
             else 
             {
@@ -417,7 +416,7 @@ namespace Doodle
                 // 隐藏当前的, 显示下一个
                 currentState.InternalHide( 
                     delegate {
-                        _ShowWindowX(id, uiNextState, showData, navigationData);
+                        _ShowNextWindow(id, uiNextState, showData, navigationData);
                     });
             }
         }
@@ -473,7 +472,7 @@ namespace Doodle
             });
         }
 
-        private void _ShowWindowX(int id, UIWindowBase baseWindow, WindowCoreData showData = null, WindowNavigationData navigationData = null)
+        private void _ShowNextWindow(int id, UIWindowBase baseWindow, WindowCoreData showData = null, WindowNavigationData navigationData = null)
         {
             Singleton<UIManagerBase>.Instance.NotifyStateChange(baseWindow);
             showData = showData == null ? baseWindow.windowData : showData;
@@ -629,20 +628,20 @@ namespace Doodle
 
         private void AddColliderBgForWindow(UIWindowBase baseWindow, UIAtlas maskAtlas, string maskName)
         {   
-            UIWindowColliderMode localUIWindowColliderMode = baseWindow.windowData.colliderMode;
-            if (localUIWindowColliderMode == UIWindowColliderMode.None)
+            UIWindowColliderMode colliderMode = baseWindow.windowData.colliderMode;
+            if (colliderMode == UIWindowColliderMode.None)
             {
                 return;
             }
 
             GameObject collider = null;
 
-            if (localUIWindowColliderMode == UIWindowColliderMode.Normal)
+            if (colliderMode == UIWindowColliderMode.Normal)
             {
                 collider = UIManagerBase.AddColliderBgToTarget(baseWindow.gameObject, maskName, maskAtlas, true, baseWindow.windowData.colliderAlpha);
             }
 
-            if (localUIWindowColliderMode == UIWindowColliderMode.WithBg)
+            if (colliderMode == UIWindowColliderMode.WithBg)
             {
                 collider = UIManagerBase.AddColliderBgToTarget(baseWindow.gameObject, maskName, maskAtlas, false, baseWindow.windowData.colliderAlpha);
             }
@@ -735,14 +734,14 @@ namespace Doodle
             Transform bg = FindDeepChild(target, "WindowBg");
             if (bg == null)
             {
-                GameObject maxObj = GetPanelDepthMaxMin(target, false, true);
-                if (maxObj == null)
+                GameObject minObj = GetPanelDepthMaxMin(target, false, true);
+                if (minObj == null)
                 {
-                    maxObj = target;
+                    minObj = target;
                 }
 
                 bg = new GameObject("WindowBg").transform;
-                GameHelper.AddChildToTarget(maxObj.transform, bg);
+                GameHelper.AddChildToTarget(minObj.transform, bg);
             }
 
             Transform childBg = FindDeepChild(target, "WindowColliderBg");
@@ -919,7 +918,7 @@ namespace Doodle
         /// <param name="action"></param>
         public void RegisterStateChangeListener(StateChangeListener action)
         {
-            xEventListeners += action;
+            stateChangeListeners += action;
         }
 
         /// <summary>
@@ -928,7 +927,7 @@ namespace Doodle
         /// <param name="action"></param>
         public void UnRegisterStateChangeListener(StateChangeListener action)
         {
-            xEventListeners -= action;
+            stateChangeListeners -= action;
         }
 
         /// <summary>
@@ -939,9 +938,9 @@ namespace Doodle
         {
             OnStateChange(currentState, nextState);
 
-            if (xEventListeners != null)
+            if (stateChangeListeners != null)
             {
-                xEventListeners(nextState);
+                stateChangeListeners(nextState);
             }
 
         }
