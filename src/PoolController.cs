@@ -67,52 +67,51 @@ public class PoolController : MSingleton<PoolController>
     /// </summary>
     public Transform SpawnItem(GameObject obj, string poolName = "Pool_Platform")
     {
-        string dropEffectName = obj.name;
+        string prefabName = obj.name;
         if (!poolPrefabDic.ContainsKey(poolName))
         {
             MSingleton<PoolManager>.Instance.Create(poolName);
             InitialPoolHandler(poolName, obj, 1);
             poolPrefabDic.Add(poolName, new List<string>());
-            poolPrefabDic[poolName].Add(dropEffectName);
+            poolPrefabDic[poolName].Add(prefabName);
         }
         else
         {
-            if (!poolPrefabDic[poolName].Contains(dropEffectName))
+            if (!poolPrefabDic[poolName].Contains(prefabName))
             {
                 InitialPoolHandler(poolName, obj, 1);
-                poolPrefabDic[poolName].Add(dropEffectName);
+                poolPrefabDic[poolName].Add(prefabName);
             }
         }
 
-        return PoolManager.Pools[poolName].Spawn(dropEffectName);
+        return PoolManager.Pools[poolName].Spawn(prefabName);
     }
 
     public Transform SpawnItem(string path, string poolName = "Pool_Platform")
     {
         string[] splitPath = path.Split('/');
-        string dropEffectName = splitPath[splitPath.Length - 1];
+        string prefabName = splitPath[splitPath.Length - 1];
         if (!poolPrefabDic.ContainsKey(poolName))
         {
             MSingleton<PoolManager>.Instance.Create(poolName);
             InitialPoolHandler(poolName, path, 1);
             poolPrefabDic.Add(poolName, new List<string>());
-            poolPrefabDic[poolName].Add(dropEffectName);
+            poolPrefabDic[poolName].Add(prefabName);
         }
         else
         {
-            if (!poolPrefabDic[poolName].Contains(dropEffectName))
+            if (!poolPrefabDic[poolName].Contains(prefabName))
             {
                 InitialPoolHandler(poolName, path, 1);
-                poolPrefabDic[poolName].Add(dropEffectName);
+                poolPrefabDic[poolName].Add(prefabName);
             }
         }
-        return PoolManager.Pools[poolName].Spawn(dropEffectName);
+        return PoolManager.Pools[poolName].Spawn(prefabName);
     }
 
     private void InitialPoolHandler(string poolName, GameObject obj, int preloadAmout)
     {
-        Transform obj_trs = obj.transform;
-        PrefabPool prefabItem = new PrefabPool(obj_trs);
+        PrefabPool prefabItem = new PrefabPool(obj.transform);
         prefabItem.preloadAmount = preloadAmout;
         PoolManager.Pools[poolName].CreatePrefabPool(prefabItem);
     }
