@@ -97,22 +97,22 @@ public class PlatformEntity : MonoBehaviour
             return;
         for (int i = 0; i < transform.childCount; i++)
         {
-            Rigidbody transformColider = transform.GetChild(i).GetComponent<Rigidbody>();
-            if (transformColider == null)
-                transformColider = transform.GetChild(i).gameObject.AddComponent<Rigidbody>();
-            transformColider.isKinematic = true;
-            transformColider.useGravity = false;
-            platformFlyRigList.Add(transformColider);
+            Rigidbody partRigidbody = transform.GetChild(i).GetComponent<Rigidbody>();
+            if (partRigidbody == null)
+                partRigidbody = transform.GetChild(i).gameObject.AddComponent<Rigidbody>();
+            partRigidbody.isKinematic = true;
+            partRigidbody.useGravity = false;
+            platformFlyRigList.Add(partRigidbody);
         }
-        PlatformPartAnimator[] r = GetComponentsInChildren<PlatformPartAnimator>();
-        for (int m = 0; m < r.Length; m++)
+        PlatformPartAnimator[] partAnimators = GetComponentsInChildren<PlatformPartAnimator>();
+        for (int m = 0; m < partAnimators.Length; m++)
         {
-            platformAnimator.Add(r[m]);
+            platformAnimator.Add(partAnimators[m]);
         }
-        PlatformChangeColor[] r1 = GetComponentsInChildren<PlatformChangeColor>();
-        for (int n = 0; n < r1.Length; n++)
+        PlatformChangeColor[] changeColors = GetComponentsInChildren<PlatformChangeColor>();
+        for (int n = 0; n < changeColors.Length; n++)
         {
-            platformChangeColor.Add(r1[n]);
+            platformChangeColor.Add(changeColors[n]);
         }
         Reset();
         isInit = true;

@@ -151,11 +151,10 @@ public class PlatformManager : MSingleton<PlatformManager> {
                 currBornIndex = 999999999;
             } else {
                 for (int index = -1; index < 5; index++) {
-                    Transform currPlatform;
                     if (ABTest.IsUseNewStoryLogic()) {
-                        currPlatform = BornStoryItemNew(stageStory, index);
+                        BornStoryItemNew(stageStory, index);
                     } else {
-                        currPlatform = BornStoryItem(stageStory, index);
+                        BornStoryItem(stageStory, index);
                     }
                     currBornIndex++;
                 }
@@ -981,7 +980,7 @@ public class PlatformManager : MSingleton<PlatformManager> {
         float scaleUpY = 1f + 0.25f * 3;
         totalHeight = 16;
         posY = totalHeight / 5;
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < GetTriggerPlatformCount(); i++) {
             offsetY = posY + posY * i;
             Vector3 pos = currPlatform.position + Vector3.up * offsetY;
 
@@ -998,7 +997,7 @@ public class PlatformManager : MSingleton<PlatformManager> {
     }
     void BornReviveTriggerPlatform(Transform currplatform,int index) {
         offset = 3;
-        for (int i = 0; i < 4; i++) {
+        for (int i = 0; i < GetTriggerPlatformCount(); i++) {
             float calY = offset + offset * i;
             Vector3 pos = currplatform.position + Vector3.up * calY;
             Transform item = MSingleton<PoolController>.Instance.SpawnItem(ConstantVar.ResourcePath_TriggerPlatform, "Pool_Platform");
@@ -1077,10 +1076,10 @@ public class PlatformManager : MSingleton<PlatformManager> {
             currPlatformIndex++;
             if(!ABTest.IsFixedLevel()) {
                 if (ABTest.IsUseNewStoryLogic() && currPlatformIndex % (GetTriggerPlatformCount() + 1) + 1 == 2) {
-                    Transform currPlatform = BornStoryItemNew(currStageStory, currBornIndex - 1);
+                    BornStoryItemNew(currStageStory, currBornIndex - 1);
                     currBornIndex++;
                 } else if (!ABTest.IsUseNewStoryLogic() && currPlatformIndex % (GetTriggerPlatformCount() + 1) + 1 == 2) {
-                    Transform currPlatform = BornStoryItem(currStageStory, currBornIndex - 1);
+                    BornStoryItem(currStageStory, currBornIndex - 1);
                     currBornIndex++;
                 }
             }
@@ -1093,7 +1092,7 @@ public class PlatformManager : MSingleton<PlatformManager> {
     IEnumerator DestroyBasketBallPlatform(Transform platformTrans) {
         BacketBallNet[] netScrArr = platformTrans.GetComponentsInChildren<BacketBallNet>();
         BacketBallNet passNet = null;
-        float sqr = 1e+09f;
+        float sqr = 1e9f;
         for (int i = 0; i < netScrArr.Length; i++) {
             Vector3 newPos = netScrArr[i].transform.FindChild("wang_01").position;
             newPos.y = 0;
