@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class CutTest : MonoBehaviour {
 
@@ -21,7 +20,6 @@ public class CutTest : MonoBehaviour {
 
 	void CutMesh(GameObject gmo,bool isTrigger=false)
     {
-        List<GameObject>ping = new List<GameObject>();
         GameObject obj = Instantiate(gmo) as GameObject;
         gmo.SetActive(false);
         obj.collider.enabled = false;

@@ -157,7 +157,7 @@ public class DoMeshCut : MSingleton<DoMeshCut>
         Rigidbody rigidbody = piece.GetComponent<Rigidbody>();
         if (rigidbody == null)
         { 
-            rigidbody = (Rigidbody)piece.AddComponent<Rigidbody>();
+            rigidbody = piece.AddComponent<Rigidbody>();
         }
         // Kinematic with gravity off, so physics does not move the piece on its own. The rigidbody
         // is then passed to PlatformManager's DoExplode.

@@ -79,7 +79,6 @@ public class FlurryManager : MonoBehaviour {
 
     public static void RecordFlurry(Event_Ads event_Ads, string value)
     {
-        string ua = "";
     }
 
 	public static void RecordFlurry (Event_Endless event_Endless, string value)

@@ -371,7 +371,7 @@ public class GameUI : BaseUI
             scoreCon.ShowGameScore();
         }
 
-        NGUITools.SetActive(slideGuide, isActive); ;
+        NGUITools.SetActive(slideGuide, isActive);
         NGUITools.SetActive(soundHoldBtn, isActive);
         NGUITools.SetActive(noAdsBtn, isActive);        
         NGUITools.SetActive(changeTypeBtn, isActive);

@@ -13,7 +13,6 @@ using UnityEngine;
 public class LanguageSelection : MonoBehaviour
 {
 	UIPopupList mList;
-	static EventDelegate.Callback cl;
 
 	void Awake()
 	{
