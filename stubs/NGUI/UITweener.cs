@@ -81,11 +81,11 @@ public abstract class UITweener : MonoBehaviour
 	protected void Sample(float factor)
 	{
 		float val = Mathf.Clamp01(factor);
-		const float pi2 = (float)Math.PI * 2f;
+		const float pi2 = Mathf.PI * 2f;
 		switch (method)
 		{
-			case Method.EaseIn: val = 1f - Mathf.Sin(0.5f * (float)Math.PI * (1f - val)); break;
-			case Method.EaseOut: val = Mathf.Sin(0.5f * (float)Math.PI * val); break;
+			case Method.EaseIn: val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val)); break;
+			case Method.EaseOut: val = Mathf.Sin(0.5f * Mathf.PI * val); break;
 			case Method.EaseInOut: val = val - Mathf.Sin(val * pi2) / pi2; break;
 			case Method.BounceIn: val = BounceLogic(val); break;
 			case Method.BounceOut: val = 1f - BounceLogic(1f - val); break;

@@ -300,7 +300,7 @@ namespace UnityEngine
                     if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsDefined(typeof(HideInInspector), false)) continue;
                     Type ft = f.FieldType;
                     if (ft.IsValueType || ft == typeof(string) || ft.IsArray || ft.IsGenericType || ft.IsInterface || typeof(Delegate).IsAssignableFrom(ft)) continue;
-                    if ((object)f.GetValue(target) != null || IsSingleton(ft)) continue;
+                    if (f.GetValue(target) != null || IsSingleton(ft)) continue;
                     object v = Placeholder(ft, f.Name, owner, depth);
                     if (v != null) f.SetValue(target, v);
                 }
